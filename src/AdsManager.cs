@@ -30,6 +30,7 @@ public class AdsManager : MonoBehaviour
     public string PlacementIds;
 
     static InterstitialAd interstitial;
+    public static RewardedAd rewardedAd;
     static BannerView admobBanner;
     static BannerView admobBannerLarge;
 
@@ -148,6 +149,14 @@ public class AdsManager : MonoBehaviour
             // Runs on every call, not only when the ad is first created, so the shared static ad
             // is reloaded each time.
             interstitial.LoadAd(createAdRequest());
+    }
+    public void RequestRewardedVideoAd()
+    {
+        Debug.Log("GoogleMobileAds RequestRewardedVideoAd");
+
+        // A rewarded ad shows once, so each request loads a new one.
+        rewardedAd = new RewardedAd(RewardedVideoID);
+        rewardedAd.LoadAd(createAdRequest());
     }
     AdRequest createAdRequest()
     {

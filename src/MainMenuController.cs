@@ -205,9 +205,9 @@ public class MainMenuController : MonoBehaviour
     }
     public void RewardComplete()
     {
-        // Rewards stop once the count reaches allLevels.Length - 1. With 10 levels, rewards raise
-        // it from 1 up to 9 at most, and only UnlockedAllLevels stores 10.
-        if (LevelsUnlocked < allLevels.Length - 1)
+        // Rewards stop once every level is open. With 10 levels, rewards raise the count from 1
+        // up to 10.
+        if (LevelsUnlocked < allLevels.Length)
         {
             Debug.Log("RewardComplete" + PlayerPrefs.GetInt("LevelsUnlocked", 1));
             // This increments the stored value rather than the field, then reloads the field from

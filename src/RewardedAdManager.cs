@@ -22,7 +22,16 @@ public class RewardedAdManager : MonoBehaviour
     {
         // The int maps to the enum by position: 0 none, 1 isMoney, 2 isItem, 3 IsLevelUnlocked.
         rewardType = (RewardType) type;
-
+        if (AdsManager.rewardedAd != null && AdsManager.rewardedAd.IsLoaded())
+        {
+            AdsManager.rewardedAd.OnUserEarnedReward += (sender, reward) =>
+            {
+                isAdAvailable = true;
+                StartCoroutine(GiveReward());
+            };
+            AdsManager.rewardedAd.Show();
+            AdsManager.instance.RequestRewardedVideoAd();
+        }
     }
 
     public IEnumerator GiveReward()

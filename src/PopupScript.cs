@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PopupScript : MonoBehaviour
+{
+    public static bool popshow;
+}
