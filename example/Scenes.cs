@@ -40,7 +40,10 @@ public static class Scenes
         string name = words.Length > 1 ? words[1] : "";
         switch (words[0])
         {
-            case "wait": Engine.Pass(float.Parse(name, CultureInfo.InvariantCulture)); return;
+            case "wait":
+                if (float.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Engine.Pass(seconds);
+                else Console.WriteLine("wait takes seconds, as in wait 2.5");
+                return;
             case "enter": Walk(name, "OnTriggerEnter"); break;
             case "leave": Walk(name, "OnTriggerExit"); break;
             case "hold": Press(name, true); break;
