@@ -52,7 +52,7 @@ public class AdsManager : MonoBehaviour
         // Unlike level start, this sends the stored level unchanged, with 0 when none is saved.
         Firebase.Analytics.FirebaseAnalytics.LogEvent(Firebase.Analytics.FirebaseAnalytics.EventLevelEnd,
             new Firebase.Analytics.Parameter("success", "1"),
-        new Firebase.Analytics.Parameter("Level : ", (PlayerPrefs.GetInt("Level", 0)).ToString()));
+        new Firebase.Analytics.Parameter("level", (PlayerPrefs.GetInt("Level", 0)).ToString()));
     }
     public void Progession_Level_Failed()
     {
@@ -175,6 +175,7 @@ public class AdsManager : MonoBehaviour
             {
                 interstitial.Show();
                 Debug.Log("GoogleMobileAds ShowAdmobInterstitial");
+                RequestInterstitial();
             }
             catch { }
             // Started even when Show threw, because that exception is swallowed above.

@@ -38,7 +38,6 @@ public class ConsentScript : MonoBehaviour
                 }
             }
             Debug.Log("Initailizing start called...");
-            Yes();
         }
         if (PlayerPrefs.GetInt("Coming_From_OtherScene", 0) == 1)
         {
@@ -57,7 +56,6 @@ public class ConsentScript : MonoBehaviour
     public void ShowConsentDialog()
     {
         dialog.SetActive(true);
-        Yes();
     }
     
     public void Yes()

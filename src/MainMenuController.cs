@@ -63,8 +63,8 @@ public class MainMenuController : MonoBehaviour
         if (PlayerPrefs.GetInt("ShowAds") == 0)
         {
             yield return new WaitForSeconds(0f);
+            ConsoliAds.Instance.ShowInterstitial(0);
         }
-        ConsoliAds.Instance.ShowInterstitial(0);
     }
 
     public void PlayButton()
@@ -72,21 +72,21 @@ public class MainMenuController : MonoBehaviour
         AMenu.mInstance.showRateAd(1);
         gameObject.GetComponent<AudioSource>().PlayOneShot(Button_Sound);
         StartCoroutine("MMToLS");
-        FirebaseAnalytics.LogEvent("MainMenu:PlayClicked");
+        FirebaseAnalytics.LogEvent("MainMenu_PlayClicked");
     }
 
     public void More()
     {
         gameObject.GetComponent<AudioSource>().PlayOneShot(Button_Sound);
         Application.OpenURL("https://play.google.com/store/apps/dev?id=0000000000000000000");
-        FirebaseAnalytics.LogEvent("MainMenu:Moreclicked");
+        FirebaseAnalytics.LogEvent("MainMenu_Moreclicked");
     }
 
     public void Rate()
     {
         gameObject.GetComponent<AudioSource>().PlayOneShot(Button_Sound);
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.virtual.mother.family.simulator");
-        FirebaseAnalytics.LogEvent("MainMenu:RateClicked");
+        FirebaseAnalytics.LogEvent("MainMenu_RateClicked");
 
     }
 
@@ -129,7 +129,10 @@ public class MainMenuController : MonoBehaviour
     public IEnumerator loading1Ad()
     {
         yield return new WaitForSeconds(0f);
-        ConsoliAds.Instance.ShowInterstitial(1);
+        if (PlayerPrefs.GetInt("ShowAds") == 0)
+        {
+            ConsoliAds.Instance.ShowInterstitial(1);
+        }
 
         Debug.Log("Loading 1");
     }
@@ -168,7 +171,7 @@ public class MainMenuController : MonoBehaviour
         // This is static, so it keeps its value after the scene below replaces this one.
         currentLevel = levelno;
         StartCoroutine("LoadingLevel", levelno);
-        FirebaseAnalytics.LogEvent("MainMenu:LoadLevel " + levelno);
+        FirebaseAnalytics.LogEvent("MainMenu_LoadLevel_" + levelno);
         AdsManager.instance.HideAdmobBanner();
     }
 

@@ -46,7 +46,6 @@ public class SC_Manager : MonoBehaviour
 			{
 				RPU_Root.SetActive (true);
 				RPU_Panel.GetComponent<EasyTween> ().OpenCloseObjectAnimation ();
-				RPU_NotNow ();
 			} else
 			{
 				// Each call below 3 adds one; at 3 the count resets and the panel shows. From 0,
@@ -57,7 +56,6 @@ public class SC_Manager : MonoBehaviour
 					PlayerPrefs.SetInt ("PlayedLevelsCount", RPU_LevelsPlayed);
 					RPU_Root.SetActive (true);
 					RPU_Panel.GetComponent<EasyTween> ().OpenCloseObjectAnimation ();
-					RPU_NotNow ();
 				} else
 				{
 					RPU_LevelsPlayed++;
@@ -81,6 +79,7 @@ public class SC_Manager : MonoBehaviour
 
 	IEnumerator RPU_NotNowWait ()
 	{
+		yield return new WaitForSecondsRealtime (1f);
 		RPU_Root.SetActive (false);
 		RPU_NotNowButton.GetComponent<Button> ().interactable = true;
 		RPU_RateButton.GetComponent<Button> ().interactable = true;
@@ -114,6 +113,6 @@ public class SC_Manager : MonoBehaviour
 
 	private void Rate ()
 	{
-		Application.OpenURL ("https://play.google.com/store/apps/details?id=YOUR_PACKAGE_NAME");
+		Application.OpenURL ("https://play.google.com/store/apps/details?id=com.example.virtual.mother.family.simulator");
 	}
 }

@@ -24,7 +24,7 @@ public class TriggerActionScript_Old : MonoBehaviour
         if (PointUI)
         {
             PointUI.transform.GetComponentInChildren<AutoType>().story = PointText[0];
-            PointUI.transform.Find("OK").GetComponent<Button>().interactable = true;
+            PointUI.transform.Find("OK").GetComponent<Button>().interactable = false;
             // With a single page, Next stays hidden and OK is the only way to close the panel.
             if (PointText.Length == 1)
             {

@@ -43,6 +43,7 @@ public class UIController : MonoBehaviour {
 
     void Start()
     {
+        isSteering = true;
         ChangeDriveInput();
         // Play starts frozen. Everything that must run before resume uses unscaled or realtime
         // waits.
@@ -50,7 +51,6 @@ public class UIController : MonoBehaviour {
         PlayerPrefs.SetInt("GPToLS", 0);
         gm = GameManager.GM;
 
-        isSteering = true;
         StartCoroutine("StartingShashka");
         Cursor.visible = true;
         AdsManager.instance.Progession_Level_Start();
@@ -107,8 +107,8 @@ public class UIController : MonoBehaviour {
 			AdsManager.instance.ShowAdmobBannerLarge();
 		}
 		Debug.Log ("Pause Ad");
-		// With build index 3, the event name is "Level3: PauseClicked".
-		FirebaseAnalytics.LogEvent("Level" + SceneManager.GetActiveScene ().buildIndex +": PauseClicked");
+		// With build index 3, the event name is "Level3_PauseClicked".
+		FirebaseAnalytics.LogEvent("Level" + SceneManager.GetActiveScene ().buildIndex +"_PauseClicked");
 	}
 
 	public void ResumeGame()
@@ -187,7 +187,7 @@ public class UIController : MonoBehaviour {
 		} else {
 			StartCoroutine ("Loading");
 		}
-		FirebaseAnalytics.LogEvent("Level" + SceneManager.GetActiveScene ().buildIndex +":NextLevelClicked");
+		FirebaseAnalytics.LogEvent("Level" + SceneManager.GetActiveScene ().buildIndex +"_NextLevelClicked");
 		AdsManager.instance.hidebannerLarge ();
 	}
 

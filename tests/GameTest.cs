@@ -21,16 +21,13 @@ public abstract class GameTest
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        // A player who answered the consent prompt with Yes on an earlier launch; the consent tests clear it.
+        PlayerPrefs.SetInt("showConsent", 1);
+        PlayerPrefs.SetInt("setConsent", 1);
         Console.SetOut(log);
     }
 
     protected string Log => log.ToString();
-
-    protected void AssertLoggedBefore(string first, string then)
-    {
-        int at = Log.IndexOf(first);
-        Assert.True(at >= 0 && at < Log.IndexOf(then, at), first + " before " + then);
-    }
 
     protected static void Do(params string[] lines)
     {

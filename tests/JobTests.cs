@@ -10,22 +10,26 @@ public class JobTests : GameTest
     [Fact]
     public void Job01_ConsentAtLaunch()
     {
+        PlayerPrefs.DeleteAll();
         Scenes.Start();
-        // First launch takes the dialog's branch; Start's own Yes() then starts the ad SDKs with consent.
-        Assert.DoesNotContain("Consent Given as", Log);
-        Assert.Contains("ConsoliAds initialized, consent True", Log);
-        Assert.Contains("MobileAds initialized", Log);
-        Assert.Equal(1, PlayerPrefs.GetInt("showConsent"));
-        Assert.False(Shown("Consent"));
-
-        GameObject dialog = Get<ConsentScript>("ConsentScript").dialog;
-        Click(dialog, "No");
+        // First launch: the dialog waits for the player's choice with play frozen, and no ad SDK starts.
+        Assert.True(Shown("Consent"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.DoesNotContain("initialized", Log);
+        Do("Privacy Link");
+        Assert.Contains("OpenURL http://gamestudio.example/privacy.html", Log);
+        Do("No");
         Assert.Equal(0, PlayerPrefs.GetInt("setConsent"));
         Assert.Contains("ConsoliAds initialized, consent False", Log);
-        Click(dialog, "Privacy Link");
-        Assert.Contains("OpenURL http://gamestudio.example/privacy.html", Log);
-        Do("Consent Settings");
+        Assert.False(Shown("Consent"));
+        Assert.Equal(1f, Time.timeScale);
+
+        Do("wait 1", "Consent Settings");
+        Assert.True(Shown("Consent"));
+        Assert.Equal(0, PlayerPrefs.GetInt("setConsent"));
+        Do("Yes");
         Assert.Equal(1, PlayerPrefs.GetInt("setConsent"));
+        Assert.Contains("MobileAds initialized", Log);
     }
 
     [Fact]
@@ -37,11 +41,18 @@ public class JobTests : GameTest
         AdsManager.instance.ShowAdmobInterstitial();
         Assert.Contains("AdMob interstitial shown", Log);
         AdsManager.instance.ShowAdmobInterstitial();
-        Assert.Contains("GoogleMobileAds ADS NOT READY", Log);
+        Assert.DoesNotContain("GoogleMobileAds ADS NOT READY", Log);
+        Assert.Equal(2, Log.Split("AdMob interstitial shown").Length - 1);
         AdsManager.instance.ShowAdmobBanner();
         Assert.Contains("MAX banner shown", Log);
         Do("Play", "wait 6");
         Assert.Contains("ConsoliAds interstitial at break 1", Log);
+
+        // With ads turned off in "ShowAds", the menu's breaks show none.
+        PlayerPrefs.SetInt("ShowAds", 1);
+        Do("Back", "wait 2", "Play", "wait 6");
+        Get<MainMenuController>("MainMenuController").CallMainMenuAd();
+        Assert.Equal(1, Log.Split("ConsoliAds interstitial at break").Length - 1);
     }
 
     [Fact]
@@ -49,12 +60,12 @@ public class JobTests : GameTest
     {
         Scenes.Start();
         Do("Play");
-        Assert.Contains("Firebase event MainMenu:PlayClicked", Log);
+        Assert.Contains("Firebase event MainMenu_PlayClicked", Log);
         SceneManager.LoadScene(2);
         Engine.Pass(0.1f);
         Assert.Contains("Firebase event level_start (level=2)", Log);
-        Do("OK", "Pause");
-        Assert.Contains("Firebase event Level2: PauseClicked", Log);
+        Do("Next", "OK", "Pause");
+        Assert.Contains("Firebase event Level2_PauseClicked", Log);
         Do("Resume", "enter Water");
         Assert.Contains("Firebase event LevelInfo (success=0, level=0, Result=Fail, Quit=1)", Log);
     }
@@ -156,7 +167,7 @@ public class JobTests : GameTest
     public void Job09_PauseAndResume()
     {
         StartLevel(2);
-        Do("OK", "Pause");
+        Do("Next", "OK", "Pause");
         Assert.True(Shown("PausePanel"));
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Get<vThirdPersonInput>("Player").lockInput);
@@ -171,7 +182,7 @@ public class JobTests : GameTest
     public void Job10_InventoryAndSteering()
     {
         StartLevel(2);
-        Do("OK", "Inventory");
+        Do("Next", "OK", "Inventory");
         Assert.True(Shown("InventoryPanel"));
         Assert.Equal(0f, Time.timeScale);
         Do("Close Details");
@@ -181,7 +192,7 @@ public class JobTests : GameTest
         Assert.Equal(1f, Time.timeScale);
 
         bool steering = Shown("steerUI_Car");
-        Do("Steer Mode", "Steer Mode");
+        Do("Steer Mode");
         Assert.NotEqual(steering, Shown("steerUI_Car"));
         Assert.NotEqual(Shown("steerUI_Car"), Shown("buttonUI_Car"));
     }
@@ -190,7 +201,7 @@ public class JobTests : GameTest
     public void Job11_InteractionBarCompletesTheTable()
     {
         StartLevel(2);
-        Do("OK", "enter Table");
+        Do("Next", "OK", "enter Table");
         Assert.True(Shown("Interact"));
         Do("hold Interact");
         Assert.True(Shown("LB_LoadingBarBG"));
@@ -205,7 +216,7 @@ public class JobTests : GameTest
     public void Job12_LevelCompleteAndFailed()
     {
         StartLevel(2);
-        Do("OK");
+        Do("Next", "OK");
         UIController.UC.LevelComplete();
         Engine.Frame();
         Assert.True(Shown("LevelCompletePanel"));
@@ -213,7 +224,7 @@ public class JobTests : GameTest
         Assert.Equal(3, PlayerPrefs.GetInt("LevelsUnlocked"));
         Assert.Equal(1, PlayerPrefs.GetInt("PlayedLevelsCount"));
         Assert.Contains("ConsoliAds interstitial at break 4", Log);
-        Assert.Contains("Firebase event level_end (success=1, Level : =0)", Log);
+        Assert.Contains("Firebase event level_end (success=1, level=0)", Log);
 
         UIController.UC.LevelFailed();
         Assert.True(Shown("LevelFailedPanel"));
@@ -223,7 +234,7 @@ public class JobTests : GameTest
     public void Job13_NextRestartAndMainMenu()
     {
         StartLevel(2);
-        Do("OK");
+        Do("Next", "OK");
         UIController.UC.LevelComplete();
         Do("Next", "wait 4.9");
         Assert.True(Shown("Loading"));
@@ -234,37 +245,40 @@ public class JobTests : GameTest
         SceneManager.LoadScene(2);
         Engine.Pass(0.1f);
         UIController first = UIController.UC;
-        Do("OK", "Pause", "Restart", "wait 0.1");
+        Do("Next", "OK", "Pause", "Restart", "wait 0.1");
         Assert.NotSame(first, UIController.UC);
         Assert.True(Shown("IntroPanel"));
-        Do("OK", "Pause", "Main Menu", "wait 1");
+        Do("Next", "OK", "Pause", "Main Menu", "wait 1");
         Assert.True(Shown("MMPanel"));
     }
 
     [Fact]
     public void Job14_RateUsPrompt()
     {
+        // Finishing a level while two are open asks for a rating, and the prompt stays until answered.
+        PlayerPrefs.SetInt("LevelsUnlocked", 2);
         StartLevel(2);
         SC_Manager rateUs = SC_Manager.SC_Instance;
-        Assert.True(rateUs);
         UIController.UC.LevelComplete();
-        Assert.Equal(1, PlayerPrefs.GetInt("PlayedLevelsCount"));
-
-        rateUs.RPU_Root.SetActive(true);
-        rateUs.RPU_NotNowButton.GetComponent<Button>().onClick.Invoke();
+        Do("wait 1");
+        Assert.True(Shown("Rate Us"));
+        Do("Not Now", "wait 1");
         Assert.False(rateUs.RPU_Root.activeSelf);
-        rateUs.RPU_RateButton.GetComponent<Button>().onClick.Invoke();
-        Do("wait 1.1");
-        Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=YOUR_PACKAGE_NAME", Log);
+        Assert.Equal(0, PlayerPrefs.GetInt("PlayedLevelsCount"));
+
+        PlayerPrefs.SetInt("LevelsUnlocked", 2);
         rateUs.RateUsPanelEvent();
-        Assert.Equal(1, PlayerPrefs.GetInt("PlayedLevelsCount"));
+        Do("Rate Us", "wait 1.1");
+        Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.virtual.mother.family.simulator", Log);
+        rateUs.RateUsPanelEvent();
+        Assert.False(Shown("Rate Us"));
     }
 
     [Fact]
     public void Job15_RewardedCash()
     {
         StartLevel(2);
-        Do("OK", "Watch Ad", "wait 1.1");
+        Do("Next", "OK", "Watch Ad", "wait 1.1");
         Assert.Equal(50, PlayerPrefs.GetInt("Cash"));
         Assert.Equal("50", Get<Text>("Cash").text);
         Do("Watch Ad", "wait 1.1");
@@ -275,7 +289,7 @@ public class JobTests : GameTest
     public void Job16_TriggerZone()
     {
         StartLevel(2);
-        Do("OK");
+        Do("Next", "OK");
         TriggerActionScript_Old water = Get<TriggerActionScript_Old>("Water");
         int exits = 0;
         water.TriggerExit_Events.AddListener(() => exits++);

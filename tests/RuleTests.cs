@@ -47,6 +47,7 @@ public class RuleTests : GameTest
         }
         SC_Manager.SC_Instance.RateUsPanelEvent();
         Assert.Equal(0, PlayerPrefs.GetInt("PlayedLevelsCount"));
+        Assert.True(Shown("Rate Us"));
         PlayerPrefs.SetInt("LevelsUnlocked", 2);
         SC_Manager.SC_Instance.RateUsPanelEvent();
         Assert.Equal(0, PlayerPrefs.GetInt("PlayedLevelsCount"));
@@ -56,7 +57,7 @@ public class RuleTests : GameTest
     public void GiveReward_PaysOnceAndOnlyForMoney()
     {
         StartLevel(2);
-        Do("OK");
+        Do("Next", "OK");
         RewardedAdManager rewards = Get<RewardedAdManager>("RewardedAdManager");
         rewards.ShowRewardedAd(2);
         Do("wait 1.1");
@@ -71,7 +72,7 @@ public class RuleTests : GameTest
     public void InteractionBar_FillsInFiveSecondsDrainsAndCompletesOnce()
     {
         StartLevel(2);
-        Do("OK", "enter Table");
+        Do("Next", "OK", "enter Table");
         int completions = 0;
         Get<InteractableObject>("Table").WorkDone_Events.AddListener(() => completions++);
         Image bar = UIController.UC.LB_LoadingBarImage;
@@ -108,15 +109,17 @@ public class RuleTests : GameTest
     [Fact]
     public void Consent_StoredChoiceBranches()
     {
-        // A later launch after No: the SDKs start without consent before Start's own Yes() runs.
-        PlayerPrefs.SetInt("showConsent", 1);
-        Scenes.Start();
-        AssertLoggedBefore("ConsoliAds initialized, consent False", "Consent: Yes pressed");
-        AssertLoggedBefore("Consent Given as False", "Consent: Yes pressed");
-
-        Engine.Reset();
+        // A later launch after Yes starts the SDKs with consent; after No, without, and the refusal stays stored.
         Scenes.Start();
         Assert.Contains("Consent Given as True", Log);
+        Assert.False(Shown("Consent"));
+
+        PlayerPrefs.SetInt("setConsent", 0);
+        Engine.Reset();
+        Scenes.Start();
+        Assert.Contains("ConsoliAds initialized, consent False", Log);
+        Assert.DoesNotContain("Consent: Yes pressed", Log);
+        Assert.Equal(0, PlayerPrefs.GetInt("setConsent"));
 
         // Decline refuses but leaves the prompt pending.
         PlayerPrefs.DeleteAll();
