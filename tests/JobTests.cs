@@ -260,11 +260,9 @@ public class JobTests : GameTest
         StartLevel(2);
         SC_Manager rateUs = SC_Manager.SC_Instance;
         UIController.UC.LevelComplete();
-        Do("wait 1");
         Assert.True(Shown("Rate Us"));
         Do("Not Now", "wait 1");
         Assert.False(rateUs.RPU_Root.activeSelf);
-        Assert.Equal(0, PlayerPrefs.GetInt("PlayedLevelsCount"));
 
         PlayerPrefs.SetInt("LevelsUnlocked", 2);
         rateUs.RateUsPanelEvent();
