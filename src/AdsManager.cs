@@ -146,9 +146,9 @@ public class AdsManager : MonoBehaviour
         if (interstitial == null)
             interstitial = new GoogleMobileAds.Api.InterstitialAd(AdmobInterstitialId);
 
-            // Runs on every call, not only when the ad is first created, so the shared static ad
-            // is reloaded each time.
-            interstitial.LoadAd(createAdRequest());
+        // Runs on every call, not only when the ad is first created, so the shared static ad
+        // is reloaded each time.
+        interstitial.LoadAd(createAdRequest());
     }
     public void RequestRewardedVideoAd()
     {
