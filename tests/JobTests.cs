@@ -8,7 +8,7 @@ using Xunit;
 public class JobTests : GameTest
 {
     [Fact]
-    public void Job01_ConsentAtLaunch()
+    public void ConsentAtLaunch()
     {
         PlayerPrefs.DeleteAll();
         Scenes.Start();
@@ -33,7 +33,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_AdsStartWithTheConsent()
+    public void AdsStartWithTheConsent()
     {
         Scenes.Start();
         Assert.Contains("AdMob interstitial loaded: admob-interstitial", Log);
@@ -56,7 +56,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_AnalyticsEvents()
+    public void AnalyticsEvents()
     {
         Scenes.Start();
         Do("Play");
@@ -71,7 +71,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_MainMenu()
+    public void MainMenu()
     {
         Scenes.Start();
         Assert.True(Shown("Play"));
@@ -96,7 +96,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_LevelSelect()
+    public void LevelSelect()
     {
         Scenes.Start();
         Do("Play", "wait 6", "Level 2");
@@ -112,7 +112,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_Settings()
+    public void Settings()
     {
         Scenes.Start();
         Do("Settings", "Low");
@@ -127,7 +127,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_LevelStart()
+    public void LevelStart()
     {
         StartLevel(2);
         Assert.Equal(0f, Time.timeScale);
@@ -149,7 +149,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_IntroConversation()
+    public void IntroConversation()
     {
         StartLevel(2);
         Do("wait 3");
@@ -164,7 +164,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_PauseAndResume()
+    public void PauseAndResume()
     {
         StartLevel(2);
         Do("Next", "OK", "Pause");
@@ -179,7 +179,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_InventoryAndSteering()
+    public void InventoryAndSteering()
     {
         StartLevel(2);
         Do("Next", "OK", "Inventory");
@@ -198,7 +198,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_InteractionBarCompletesTheTable()
+    public void InteractionBarCompletesTheTable()
     {
         StartLevel(2);
         Do("Next", "OK", "enter Table");
@@ -213,7 +213,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_LevelCompleteAndFailed()
+    public void LevelCompleteAndFailed()
     {
         StartLevel(2);
         Do("Next", "OK");
@@ -231,7 +231,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_NextRestartAndMainMenu()
+    public void NextRestartAndMainMenu()
     {
         StartLevel(2);
         Do("Next", "OK");
@@ -253,7 +253,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_RateUsPrompt()
+    public void RateUsPrompt()
     {
         // Finishing a level while two are open asks for a rating, and the prompt stays until answered.
         PlayerPrefs.SetInt("LevelsUnlocked", 2);
@@ -273,7 +273,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_RewardedCash()
+    public void RewardedCash()
     {
         StartLevel(2);
         Do("Next", "OK", "Watch Ad", "wait 1.1");
@@ -284,7 +284,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_TriggerZone()
+    public void TriggerZone()
     {
         StartLevel(2);
         Do("Next", "OK");
